@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace CellConnect2
+{
+	public class OptionCell : MonoBehaviour
+	{
+		public int ColorIndex;
+	}
+}
