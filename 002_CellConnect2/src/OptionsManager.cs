@@ -1107,6 +1107,26 @@ namespace CellConnect2
 
 		private void SaveOptions()
 		{
+			// The pieces still alive are saved in slot order into the current mode's list, in the
+			// form that CreateSavedOptionObject reads back.
+			List<OptionProperties> savedOptions = (Singleton<GUtilityForCellConnect2>.Me.CurrentGamePlayMode == GamePlayModes.Classic) ? Singleton<GUtilityForCellConnect2>.Me.PProgress.OptionsForClassic : Singleton<GUtilityForCellConnect2>.Me.PProgress.OptionsForExtreme;
+			savedOptions.Clear();
+			foreach (GameObject option in GamePlayScriptCellConnect2.Instance.GeneratedOptions)
+			{
+				if (option != null)
+				{
+					OptionScript optionScript = option.GetComponent<OptionScript>();
+					OptionProperties property = new OptionProperties();
+					property.IndexOfPosition = optionScript.IndexOfPosition;
+					property.NumberOfCells = optionScript.NumberOfCellsIncluded;
+					foreach (GameObject cell in optionScript.ObjectsAtPositions)
+					{
+						property.ColorIndexesAtPosition.Add((cell != null) ? cell.GetComponent<OptionCell>().ColorIndex : -1);
+						property.ColorObjectsPositions.Add((cell != null) ? cell.transform.localPosition : Vector3.zero);
+					}
+					savedOptions.Add(property);
+				}
+			}
 		}
 
 		private IEnumerator CheckForMoves()
