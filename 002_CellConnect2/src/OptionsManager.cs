@@ -802,9 +802,7 @@ namespace CellConnect2
 				secondCell.transform.parent = option.transform;
 				int secondRangeChoice = UnityEngine.Random.Range(0, 2);
 				int secondColorIndex = UnityEngine.Random.Range((Singleton<GUtilityForCellConnect2>.Me.CurrentGamePlayMode != GamePlayModes.Classic) ? 1 : 0, (secondRangeChoice == 0) ? 4 : ((!isHighColor) ? GamePlayScriptCellConnect2.Instance.maxNumberOfOption : 4));
-				// This check uses > 4, not >= 4. A second cell of exactly 4 leaves the flag clear,
-				// and the third cell may still come from the high band.
-				if (!isHighColor && secondColorIndex > 4)
+				if (!isHighColor && secondColorIndex >= 4)
 				{
 					isHighColor = true;
 				}
