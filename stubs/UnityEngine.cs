@@ -493,7 +493,7 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			Console.WriteLine("[sound] " + this.clip.name + (this.loop ? " (loop)" : ""));
+			Console.WriteLine("[sound] " + this.clip.name);
 		}
 	}
 
