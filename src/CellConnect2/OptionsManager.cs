@@ -148,11 +148,11 @@ namespace CellConnect2
 					}
 					else
 					{
-						firstOption.transform.position = new Vector3(-10f, -5.9f, 0f);
+						firstOption.transform.position = new Vector3(-10f, optionsYPosInClassic, 0f);
 						iTween.MoveTo(firstOption, DragAndMatchScript.Instance.ClassicOptionPositions[0], moveTime);
-						secondOption.transform.position = new Vector3(-10f, -5.9f, 0f);
+						secondOption.transform.position = new Vector3(-10f, optionsYPosInClassic, 0f);
 						iTween.MoveTo(secondOption, DragAndMatchScript.Instance.ClassicOptionPositions[1], moveTime);
-						thirdOption.transform.position = new Vector3(-10f, -5.9f, 0f);
+						thirdOption.transform.position = new Vector3(-10f, optionsYPosInClassic, 0f);
 						iTween.MoveTo(thirdOption, DragAndMatchScript.Instance.ClassicOptionPositions[2], moveTime);
 					}
 				}
@@ -223,7 +223,7 @@ namespace CellConnect2
 					cell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[colorIndex].ToString();
 					cell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 					cell.GetComponent<CircleCollider2D>().isTrigger = true;
-					cell.GetComponent<CircleCollider2D>().radius = 0.01f;
+					cell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 					cell.AddComponent<OptionCell>().ColorIndex = colorIndex;
 					// A zero-gravity Rigidbody2D is what lets the trigger colliders report
 					// contacts without the cell falling.
@@ -239,7 +239,7 @@ namespace CellConnect2
 					optionScript.CellsIncluded.Add(cell);
 					// Layer 2 is Unity's Ignore Raycast layer, so raycasts pass through the cells
 					// to the option behind them.
-					cell.layer = 2;
+					cell.layer = optionCellLayer;
 					cell.transform.localPosition = property.ColorObjectsPositions[i];
 					optionScript.ObjectsAtPositions[i] = cell;
 				}
@@ -377,14 +377,14 @@ namespace CellConnect2
 				cell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[colorIndex].ToString();
 				cell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 				cell.GetComponent<CircleCollider2D>().isTrigger = true;
-				cell.GetComponent<CircleCollider2D>().radius = 0.01f;
+				cell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 				cell.AddComponent<OptionCell>().ColorIndex = colorIndex;
 				cell.AddComponent<Rigidbody2D>().gravityScale = 0f;
 				cell.name = "GamePlayOptionCell 1";
 				cell.GetComponent<SpriteRenderer>().sortingOrder = 15;
 				cell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(cell);
-				cell.layer = 2;
+				cell.layer = optionCellLayer;
 				cell.transform.localPosition = Vector3.zero;
 				optionScript.ObjectsAtPositions = new GameObject[]
 				{
@@ -411,14 +411,14 @@ namespace CellConnect2
 				firstCell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[firstColorIndex].ToString();
 				firstCell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 				firstCell.GetComponent<CircleCollider2D>().isTrigger = true;
-				firstCell.GetComponent<CircleCollider2D>().radius = 0.01f;
+				firstCell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 				firstCell.AddComponent<Rigidbody2D>().gravityScale = 0f;
 				firstCell.AddComponent<OptionCell>().ColorIndex = firstColorIndex;
 				firstCell.name = "GamePlayOptionCell 1";
 				firstCell.GetComponent<SpriteRenderer>().sortingOrder = 15;
 				firstCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(firstCell);
-				firstCell.layer = 2;
+				firstCell.layer = optionCellLayer;
 				GameObject secondCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
 				secondCell.transform.parent = option.transform;
 				int secondColorIndex = 3;
@@ -429,14 +429,14 @@ namespace CellConnect2
 				secondCell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[secondColorIndex].ToString();
 				secondCell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 				secondCell.GetComponent<CircleCollider2D>().isTrigger = true;
-				secondCell.GetComponent<CircleCollider2D>().radius = 0.01f;
+				secondCell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 				secondCell.AddComponent<Rigidbody2D>().gravityScale = 0f;
 				secondCell.AddComponent<OptionCell>().ColorIndex = secondColorIndex;
 				secondCell.name = "GamePlayOptionCell 2";
 				secondCell.GetComponent<SpriteRenderer>().sortingOrder = 15;
 				secondCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(secondCell);
-				secondCell.layer = 2;
+				secondCell.layer = optionCellLayer;
 				GameObject thirdCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
 				thirdCell.transform.parent = option.transform;
 				int thirdColorIndex = 0;
@@ -447,14 +447,14 @@ namespace CellConnect2
 				thirdCell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[thirdColorIndex].ToString();
 				thirdCell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 				thirdCell.GetComponent<CircleCollider2D>().isTrigger = true;
-				thirdCell.GetComponent<CircleCollider2D>().radius = 0.01f;
+				thirdCell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 				thirdCell.AddComponent<Rigidbody2D>().gravityScale = 0f;
 				thirdCell.AddComponent<OptionCell>().ColorIndex = thirdColorIndex;
 				thirdCell.name = "GamePlayOptionCell 3";
 				thirdCell.GetComponent<SpriteRenderer>().sortingOrder = 15;
 				thirdCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(thirdCell);
-				thirdCell.layer = 2;
+				thirdCell.layer = optionCellLayer;
 				firstCell.transform.localPosition = OptionScript.Positions[3];
 				secondCell.transform.localPosition = OptionScript.Positions[5];
 				thirdCell.transform.localPosition = OptionScript.Positions[1];
@@ -548,14 +548,14 @@ namespace CellConnect2
 				cell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[colorIndex].ToString();
 				cell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 				cell.GetComponent<CircleCollider2D>().isTrigger = true;
-				cell.GetComponent<CircleCollider2D>().radius = 0.01f;
+				cell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 				cell.AddComponent<OptionCell>().ColorIndex = colorIndex;
 				cell.AddComponent<Rigidbody2D>().gravityScale = 0f;
 				cell.name = "GamePlayOptionCell 1";
 				cell.GetComponent<SpriteRenderer>().sortingOrder = 15;
 				cell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(cell);
-				cell.layer = 2;
+				cell.layer = optionCellLayer;
 				switch (layout)
 				{
 				// A single cell always sits at the option's origin. Only its slot index in
@@ -656,14 +656,14 @@ namespace CellConnect2
 				firstCell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[firstColorIndex].ToString();
 				firstCell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 				firstCell.GetComponent<CircleCollider2D>().isTrigger = true;
-				firstCell.GetComponent<CircleCollider2D>().radius = 0.01f;
+				firstCell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 				firstCell.AddComponent<OptionCell>().ColorIndex = firstColorIndex;
 				firstCell.AddComponent<Rigidbody2D>().gravityScale = 0f;
 				firstCell.name = "GamePlayOptionCell 1";
 				firstCell.GetComponent<SpriteRenderer>().sortingOrder = 15;
 				firstCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(firstCell);
-				firstCell.layer = 2;
+				firstCell.layer = optionCellLayer;
 				GameObject secondCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
 				secondCell.transform.parent = option.transform;
 				int secondRangeChoice = UnityEngine.Random.Range(0, 2);
@@ -676,14 +676,14 @@ namespace CellConnect2
 				secondCell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[secondColorIndex].ToString();
 				secondCell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 				secondCell.GetComponent<CircleCollider2D>().isTrigger = true;
-				secondCell.GetComponent<CircleCollider2D>().radius = 0.01f;
+				secondCell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 				secondCell.AddComponent<Rigidbody2D>().gravityScale = 0f;
 				secondCell.AddComponent<OptionCell>().ColorIndex = secondColorIndex;
 				secondCell.name = "GamePlayOptionCell 2";
 				secondCell.GetComponent<SpriteRenderer>().sortingOrder = 15;
 				secondCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(secondCell);
-				secondCell.layer = 2;
+				secondCell.layer = optionCellLayer;
 				switch (layout)
 				{
 				// With two cells, the slots are two apart, wrapping around six: (0,2), (1,3),
@@ -790,14 +790,14 @@ namespace CellConnect2
 				firstCell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[firstColorIndex].ToString();
 				firstCell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 				firstCell.GetComponent<CircleCollider2D>().isTrigger = true;
-				firstCell.GetComponent<CircleCollider2D>().radius = 0.01f;
+				firstCell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 				firstCell.AddComponent<Rigidbody2D>().gravityScale = 0f;
 				firstCell.AddComponent<OptionCell>().ColorIndex = firstColorIndex;
 				firstCell.name = "GamePlayOptionCell 1";
 				firstCell.GetComponent<SpriteRenderer>().sortingOrder = 15;
 				firstCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(firstCell);
-				firstCell.layer = 2;
+				firstCell.layer = optionCellLayer;
 				GameObject secondCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
 				secondCell.transform.parent = option.transform;
 				int secondRangeChoice = UnityEngine.Random.Range(0, 2);
@@ -813,14 +813,14 @@ namespace CellConnect2
 				secondCell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[secondColorIndex].ToString();
 				secondCell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 				secondCell.GetComponent<CircleCollider2D>().isTrigger = true;
-				secondCell.GetComponent<CircleCollider2D>().radius = 0.01f;
+				secondCell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 				secondCell.AddComponent<Rigidbody2D>().gravityScale = 0f;
 				secondCell.AddComponent<OptionCell>().ColorIndex = secondColorIndex;
 				secondCell.name = "GamePlayOptionCell 2";
 				secondCell.GetComponent<SpriteRenderer>().sortingOrder = 15;
 				secondCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(secondCell);
-				secondCell.layer = 2;
+				secondCell.layer = optionCellLayer;
 				GameObject thirdCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
 				thirdCell.transform.parent = option.transform;
 				int thirdRangeChoice;
@@ -841,14 +841,14 @@ namespace CellConnect2
 				thirdCell.transform.GetChild(0).GetComponent<exSpriteFont>().text = GamePlayScriptCellConnect2.Instance.GamePlayNumbers[thirdColorIndex].ToString();
 				thirdCell.transform.localScale = new Vector3(0.768f, 0.768f, 1f);
 				thirdCell.GetComponent<CircleCollider2D>().isTrigger = true;
-				thirdCell.GetComponent<CircleCollider2D>().radius = 0.01f;
+				thirdCell.GetComponent<CircleCollider2D>().radius = optionCellRadius;
 				thirdCell.AddComponent<Rigidbody2D>().gravityScale = 0f;
 				thirdCell.AddComponent<OptionCell>().ColorIndex = thirdColorIndex;
 				thirdCell.name = "GamePlayOptionCell 3";
 				thirdCell.GetComponent<SpriteRenderer>().sortingOrder = 15;
 				thirdCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(thirdCell);
-				thirdCell.layer = 2;
+				thirdCell.layer = optionCellLayer;
 				switch (layout)
 				{
 				// With three cells, every other slot is used: either 0,2,4 or 1,3,5, rotated by
@@ -1010,7 +1010,7 @@ namespace CellConnect2
 			}
 			else
 			{
-				newOption.transform.position = new Vector3(-10f, -5.9f, 0f);
+				newOption.transform.position = new Vector3(-10f, optionsYPosInClassic, 0f);
 			}
 			this.CheckAndRemoveAnyMultipleInstancesAndPlaceOptionsProperly(false);
 			base.StopCoroutine("CheckForMoves");
