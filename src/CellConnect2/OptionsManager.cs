@@ -214,7 +214,7 @@ namespace CellConnect2
 				// array.
 				if (property.ColorIndexesAtPosition[i] != -1)
 				{
-					GameObject cell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+					GameObject cell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 					cell.transform.parent = option.transform;
 					int colorIndex = property.ColorIndexesAtPosition[i];
 					cell.GetComponent<SpriteRenderer>().color = GamePlayScriptCellConnect2.Instance.GamePlayCellColors[colorIndex];
@@ -247,7 +247,7 @@ namespace CellConnect2
 			// Only pieces of two or three cells get a ring joining them.
 			if (optionScript.NumberOfCellsIncluded > 1)
 			{
-				GameObject myRing = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.OptionRing)).gameObject;
+				GameObject myRing = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.OptionRing);
 				myRing.transform.position = option.transform.position;
 				myRing.transform.parent = option.transform;
 				optionScript.MyRing = myRing;
@@ -368,7 +368,7 @@ namespace CellConnect2
 			case 0:
 			{
 				optionScript.NumberOfCellsIncluded = 1;
-				GameObject cell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+				GameObject cell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				cell.transform.parent = option.transform;
 				int colorIndex = 0;
 				cell.GetComponent<SpriteRenderer>().color = GamePlayScriptCellConnect2.Instance.GamePlayCellColors[colorIndex];
@@ -401,7 +401,7 @@ namespace CellConnect2
 			{
 				int[] colorIndexes = new int[3];
 				optionScript.NumberOfCellsIncluded = 3;
-				GameObject firstCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+				GameObject firstCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				firstCell.transform.parent = option.transform;
 				int firstColorIndex = 2;
 				colorIndexes[0] = firstColorIndex;
@@ -419,7 +419,7 @@ namespace CellConnect2
 				firstCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(firstCell);
 				firstCell.layer = optionCellLayer;
-				GameObject secondCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+				GameObject secondCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				secondCell.transform.parent = option.transform;
 				int secondColorIndex = 3;
 				colorIndexes[1] = secondColorIndex;
@@ -437,7 +437,7 @@ namespace CellConnect2
 				secondCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(secondCell);
 				secondCell.layer = optionCellLayer;
-				GameObject thirdCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+				GameObject thirdCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				thirdCell.transform.parent = option.transform;
 				int thirdColorIndex = 0;
 				colorIndexes[2] = thirdColorIndex;
@@ -472,7 +472,7 @@ namespace CellConnect2
 			}
 			if (optionScript.NumberOfCellsIncluded > 1)
 			{
-				GameObject myRing = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.OptionRing)).gameObject;
+				GameObject myRing = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.OptionRing);
 				myRing.transform.position = option.transform.position;
 				myRing.transform.parent = option.transform;
 				optionScript.MyRing = myRing;
@@ -534,7 +534,7 @@ namespace CellConnect2
 			case 1:
 			{
 				optionScript.NumberOfCellsIncluded = 1;
-				GameObject cell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+				GameObject cell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				cell.transform.parent = option.transform;
 				int rangeChoice = UnityEngine.Random.Range(0, 2);
 				// The lower bound is 0 in Classic and 1 in other modes, so colour 0 only appears
@@ -638,7 +638,7 @@ namespace CellConnect2
 			case 2:
 			{
 				optionScript.NumberOfCellsIncluded = 2;
-				GameObject firstCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+				GameObject firstCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				firstCell.transform.parent = option.transform;
 				int firstRangeChoice = UnityEngine.Random.Range(0, 2);
 				int firstColorIndex = UnityEngine.Random.Range((Singleton<GUtilityForCellConnect2>.Me.CurrentGamePlayMode != GamePlayModes.Classic) ? 1 : 0, (firstRangeChoice == 0) ? 4 : GamePlayScriptCellConnect2.Instance.maxNumberOfOption);
@@ -664,7 +664,7 @@ namespace CellConnect2
 				firstCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(firstCell);
 				firstCell.layer = optionCellLayer;
-				GameObject secondCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+				GameObject secondCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				secondCell.transform.parent = option.transform;
 				int secondRangeChoice = UnityEngine.Random.Range(0, 2);
 				// If the first cell is high, both choices cap the upper bound at 4. The second
@@ -774,7 +774,7 @@ namespace CellConnect2
 			{
 				int[] colorIndexes = new int[3];
 				optionScript.NumberOfCellsIncluded = 3;
-				GameObject firstCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+				GameObject firstCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				firstCell.transform.parent = option.transform;
 				int firstRangeChoice = UnityEngine.Random.Range(0, 2);
 				int firstColorIndex = UnityEngine.Random.Range((Singleton<GUtilityForCellConnect2>.Me.CurrentGamePlayMode != GamePlayModes.Classic) ? 1 : 0, (firstRangeChoice == 0) ? 4 : GamePlayScriptCellConnect2.Instance.maxNumberOfOption);
@@ -798,7 +798,7 @@ namespace CellConnect2
 				firstCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(firstCell);
 				firstCell.layer = optionCellLayer;
-				GameObject secondCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+				GameObject secondCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				secondCell.transform.parent = option.transform;
 				int secondRangeChoice = UnityEngine.Random.Range(0, 2);
 				int secondColorIndex = UnityEngine.Random.Range((Singleton<GUtilityForCellConnect2>.Me.CurrentGamePlayMode != GamePlayModes.Classic) ? 1 : 0, (secondRangeChoice == 0) ? 4 : ((!isHighColor) ? GamePlayScriptCellConnect2.Instance.maxNumberOfOption : 4));
@@ -821,7 +821,7 @@ namespace CellConnect2
 				secondCell.transform.GetChild(0).GetComponent<SetSortingOrder>().SortingOrder = 16;
 				optionScript.CellsIncluded.Add(secondCell);
 				secondCell.layer = optionCellLayer;
-				GameObject thirdCell = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell)).gameObject;
+				GameObject thirdCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				thirdCell.transform.parent = option.transform;
 				int thirdRangeChoice;
 				int thirdColorIndex;
@@ -943,7 +943,7 @@ namespace CellConnect2
 			}
 			if (optionScript.NumberOfCellsIncluded > 1)
 			{
-				GameObject myRing = ((GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.OptionRing)).gameObject;
+				GameObject myRing = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.OptionRing);
 				myRing.transform.position = option.transform.position;
 				myRing.transform.parent = option.transform;
 				optionScript.MyRing = myRing;
