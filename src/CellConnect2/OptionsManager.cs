@@ -993,12 +993,10 @@ namespace CellConnect2
 			}
 			else if (optionNumber == 2)
 			{
-				optionNumber = 2;
 				GamePlayScriptCellConnect2.Instance.GeneratedOptions[0] = (newOption = this.GenerateOptionToPlace("2_"));
 			}
 			else if (optionNumber == 3)
 			{
-				optionNumber = 3;
 				GamePlayScriptCellConnect2.Instance.GeneratedOptions[0] = (newOption = this.GenerateOptionToPlace("3_"));
 			}
 			newOption.GetComponent<OptionScript>().IndexOfPosition = 0;
