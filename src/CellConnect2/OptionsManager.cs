@@ -399,12 +399,10 @@ namespace CellConnect2
 			}
 			case 1:
 			{
-				int[] colorIndexes = new int[3];
 				optionScript.NumberOfCellsIncluded = 3;
 				GameObject firstCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				firstCell.transform.parent = option.transform;
 				int firstColorIndex = 2;
-				colorIndexes[0] = firstColorIndex;
 				firstCell.GetComponent<SpriteRenderer>().color = GamePlayScriptCellConnect2.Instance.GamePlayCellColors[firstColorIndex];
 				firstCell.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.color = GamePlayScriptCellConnect2.Instance.GamePlayCellColors[firstColorIndex];
 				firstCell.GetComponent<SpriteRenderer>().sortingOrder = 11;
@@ -422,7 +420,6 @@ namespace CellConnect2
 				GameObject secondCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				secondCell.transform.parent = option.transform;
 				int secondColorIndex = 3;
-				colorIndexes[1] = secondColorIndex;
 				secondCell.GetComponent<SpriteRenderer>().color = GamePlayScriptCellConnect2.Instance.GamePlayCellColors[secondColorIndex];
 				secondCell.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.color = GamePlayScriptCellConnect2.Instance.GamePlayCellColors[secondColorIndex];
 				secondCell.GetComponent<SpriteRenderer>().sortingOrder = 11;
@@ -440,7 +437,6 @@ namespace CellConnect2
 				GameObject thirdCell = (GameObject)UnityEngine.Object.Instantiate(GamePlayScriptCellConnect2.Instance.GamePlayCell);
 				thirdCell.transform.parent = option.transform;
 				int thirdColorIndex = 0;
-				colorIndexes[2] = thirdColorIndex;
 				thirdCell.GetComponent<SpriteRenderer>().color = GamePlayScriptCellConnect2.Instance.GamePlayCellColors[thirdColorIndex];
 				thirdCell.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.color = GamePlayScriptCellConnect2.Instance.GamePlayCellColors[thirdColorIndex];
 				thirdCell.GetComponent<SpriteRenderer>().sortingOrder = 11;
